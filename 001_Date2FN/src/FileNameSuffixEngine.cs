@@ -43,8 +43,8 @@ namespace Date2FN
         #region Private Fields
 
         /// <summary>
-        /// The mask and template are fixed at their defaults for every instance, so the constructor
-        /// always formats with DEFAULT_DATE_FORMAT_MASK.
+        /// The template is fixed at its default for every instance; the date format mask comes from
+        /// the constructor.
         /// </summary>
         private string _strDateFormatMask = DEFAULT_DATE_FORMAT_MASK,
                        _strDirectoryName,
@@ -74,8 +74,9 @@ namespace Date2FN
         /// the new name is built, and the new name must exist before SetInitialFileStatus can test
         /// it.
         /// </summary>
-        public FileNameSuffixEngine(string pstrOriginalFileName) : base(pstrOriginalFileName)
+        public FileNameSuffixEngine(string pstrOriginalFileName, string pstrDateFormatMask) : base(pstrOriginalFileName)
         {   //  Define this local Constructor prototype.
+            _strDateFormatMask = pstrDateFormatMask;
             // A relative path is kept as given, so every file check and the move resolve it
             // against the current directory at the time of the call.
             _strOriginalFileName = pstrOriginalFileName;    //  Assume that the path is not relative, and we have it already.
@@ -158,8 +159,8 @@ namespace Date2FN
         /// Build a new file name by appending a string DateTime representation to the base name.
         /// </summary>
         /// <returns>
-        /// A string object that contains the new name, which takes the form stipulated by the default mask
-        /// YYYYMMDD_HHMMSS.
+        /// A string object that contains the new name, which takes the form stipulated by the date format
+        /// mask, YYYYMMDD_HHMMSS by default.
         /// </returns>
         private string AppendDateStringToBaseName()
         {   //  Return the new file name by constructing it from the components.

@@ -206,7 +206,7 @@ namespace Date2FN
             //  Complete the pre-conditional processing, and launch the worker instance.
             try
             {   //  This class pre-computes the new file name.
-                FileNameSuffixEngine worker = new FileNameSuffixEngine(strOriginalFileName);
+                FileNameSuffixEngine worker = new FileNameSuffixEngine(strOriginalFileName, strMask);
                 if (enmOutputFormat != OutputFormat.None)
                 {
                     // A missing source is reported here but not acted on; the switch below turns
