@@ -182,6 +182,8 @@ namespace Date2FN.Tests
             string strLog = string.Concat(Directory.GetFiles(Path.Combine(_strDir, "eventlog", "Application")).Select(File.ReadAllText));
             Assert.Contains("Source: Date2FN", strLog);
             Assert.Contains("System.IO.PathTooLongException caught in Main: ", strLog);
+            // Date2FN asks for no stack traces.
+            Assert.DoesNotContain(" at ", strLog);
         }
 
         [Fact]
