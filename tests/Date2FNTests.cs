@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Date2FN.Tests
@@ -40,7 +41,16 @@ namespace Date2FN.Tests
 
         private int Run(string pstrWorkDir, params string[] pastrArgs)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + s_strExe + "\" " + string.Join(" ", pastrArgs.Select(a => "\"" + a + "\"")))
+            return Run("mono", "\"" + s_strExe + "\" " + string.Join(" ", pastrArgs.Select(a => "\"" + a + "\"")), pstrWorkDir, "MONO_IOMAP", "all");
+        }
+
+        /// <summary>
+        /// Run the command with standard input closed, the event log kept in the temporary folder
+        /// and the one environment variable given; keep what it printed, and return its exit code.
+        /// </summary>
+        private int Run(string pstrFileName, string pstrArguments, string pstrWorkDir, string pstrVariable, string pstrValue)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(pstrFileName, pstrArguments)
             {
                 WorkingDirectory = pstrWorkDir,
                 UseShellExecute = false,
@@ -48,13 +58,14 @@ namespace Date2FN.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            psi.EnvironmentVariables[pstrVariable] = pstrValue;
             psi.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(_strDir, "eventlog");
             using (Process proc = Process.Start(psi))
             {
                 proc.StandardInput.Close();
-                string strErrors = proc.StandardError.ReadToEndAsync().Result;
-                _strOutput = proc.StandardOutput.ReadToEnd() + strErrors;
+                // Both pipes are read at once, so that neither can fill up and stall the program.
+                Task<string> tskErrors = proc.StandardError.ReadToEndAsync();
+                _strOutput = proc.StandardOutput.ReadToEnd() + tskErrors.Result;
                 proc.WaitForExit();
                 return proc.ExitCode;
             }
@@ -190,21 +201,8 @@ namespace Date2FN.Tests
         public void ErrorLineIsWhiteOnDarkRedOnATerminal()
         {
             // script gives the program a terminal; Mono writes colours only to one.
-            ProcessStartInfo psi = new ProcessStartInfo("script", "-qec \"mono '" + s_strExe + "' -oQ\" /dev/null")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true
-            };
-            psi.EnvironmentVariables["TERM"] = "xterm";
-            using (Process proc = Process.Start(psi))
-            {
-                proc.StandardInput.Close();
-                string strOutput = proc.StandardOutput.ReadToEnd();
-                proc.WaitForExit();
-                Assert.Equal(2, proc.ExitCode);
-                Assert.Contains("\u001b[37m\u001b[41mExit code 2: Name of file to process was omitted.", strOutput);
-            }
+            Assert.Equal(2, Run("script", "-qec \"mono '" + s_strExe + "' -oQ\" /dev/null", _strDir, "TERM", "xterm"));
+            Assert.Contains("\u001b[37m\u001b[41mExit code 2: Name of file to process was omitted.", _strOutput);
         }
     }
 }
