@@ -200,7 +200,7 @@ namespace Date2FN
                 {
                     Console.WriteLine(Properties.Resources.MSG_FEATURE_NOT_IMPLEMENTED, Properties.Resources.MSG_WILDCARDS_NOT_IMPLEMENTED);
                 }
-                ExitWithError(enmOutputFormat, (uint)ERR_FNF);
+                ExitWithError(enmOutputFormat, ERR_FNF);
             }
 
             //  Complete the pre-conditional processing, and launch the worker instance.
@@ -236,17 +236,16 @@ namespace Date2FN
                     case Date2FN.FileNameSuffixEngine.FileStatus.FileNotFound:
                         //  The not found message was already reported; kill the
                         //  process with a RC of 3.
-                        ExitWithError(enmOutputFormat, (uint)ERR_FNF);
+                        ExitWithError(enmOutputFormat, ERR_FNF);
                         break;
                     case Date2FN.FileNameSuffixEngine.FileStatus.NewNameTaken:
                         //  Report the name collision, add a terminal newline, echo
                         //  the new file name, and kill the process with a RC of 4.
                         s_theApp.AppExceptionLogger.ErrorMessageColors.ColorWriteLine(Properties.Resources.MSG_NEW_NAME_TAKEN, worker.NewFileName, Environment.NewLine);
-                        ExitWithError(enmOutputFormat, (uint)ERR_NAME_COLLISION);
+                        ExitWithError(enmOutputFormat, ERR_NAME_COLLISION);
                         break;
                     default:
-                        string strTextMssg = string.Format(Properties.Resources.MSG_INTERNAL_ERROR_ORIGINAL_FILE_STATUS, worker.OriginalFileStatus);
-                        throw new Exception(strTextMssg);
+                        throw new Exception(string.Format(Properties.Resources.MSG_INTERNAL_ERROR_ORIGINAL_FILE_STATUS, worker.OriginalFileStatus));
                 }//  End of switch block on compound condition.
             }
             catch (Exception exc)
@@ -255,7 +254,7 @@ namespace Date2FN
                 // File.Move and ReadOnlySet failures also land here.
                 s_theApp.AppExceptionLogger.ReportException(exc, MethodInfo.GetCurrentMethod().Name);
                 Console.WriteLine(exc.Message);
-                ExitWithError(enmOutputFormat, (uint)ERR_RUNTIME);
+                ExitWithError(enmOutputFormat, ERR_RUNTIME);
             }//  End of the try block surrounding the file rename operation.
             // Quiet mode returns the status code without pausing; the other modes display it and
             // pause first, just as ExitWithError does.
@@ -336,7 +335,7 @@ namespace Date2FN
                 //  it with current directory, and assume reliance upon the default.
                 pstrFilePath = pcmdArgs.GetSwitchByName(SW_FILEPATH, Environment.CurrentDirectory);
                 // A -p equal to the current directory leaves the name bare, so the verbose path
-                // line at 376 is skipped.
+                // line in Main is skipped.
                 if (pstrFilePath == Environment.CurrentDirectory)
                 {   //  Return the bare file name.
                     return strFileName;
