@@ -42,18 +42,18 @@ static uint32_t SubsystemOfFile(const char *pszPath)
 }
 
 /* The path comes as null-terminated UTF-16; the file system wants UTF-8. */
-uint32_t GetExeSubsystemW_WW(const uint16_t *plpMMainModuleFQFN)
+uint32_t GetExeSubsystemW_WW(const uint16_t *plpExeName)
 {
     char szPath[4096];
     size_t cbUsed = 0;
-    if (plpMMainModuleFQFN == NULL)
+    if (plpExeName == NULL)
         return SUBSYSTEM_UNKNOWN;
-    for (; *plpMMainModuleFQFN != 0; plpMMainModuleFQFN++)
+    for (; *plpExeName != 0; plpExeName++)
     {
-        uint32_t uintCode = *plpMMainModuleFQFN;
-        if (uintCode >= 0xD800 && uintCode < 0xDC00 && plpMMainModuleFQFN[1] >= 0xDC00 && plpMMainModuleFQFN[1] < 0xE000)
+        uint32_t uintCode = *plpExeName;
+        if (uintCode >= 0xD800 && uintCode < 0xDC00 && plpExeName[1] >= 0xDC00 && plpExeName[1] < 0xE000)
         {
-            uintCode = 0x10000 + ((uintCode - 0xD800) << 10) + (*++plpMMainModuleFQFN - 0xDC00);
+            uintCode = 0x10000 + ((uintCode - 0xD800) << 10) + (*++plpExeName - 0xDC00);
         }
         if (cbUsed + 5 > sizeof szPath)
             return SUBSYSTEM_UNKNOWN;
